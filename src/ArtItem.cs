@@ -302,7 +302,7 @@ namespace Musicart
                 // The old file is removed first so a previous folder.png cannot shadow the new
                 // folder.jpg, since getFolderPath prefers png.
                 DeleteFolder();
-                saveJpeg("\\folder.jpg", (Bitmap)e.Result, 80);
+                saveJpeg("folder.jpg", (Bitmap)e.Result, 80);
 
                 // Clearing the URL goes through the setter, which refreshes the indicators and,
                 // being null, starts no new download.
@@ -332,7 +332,7 @@ namespace Musicart
             else
             {
                 DeleteBackdrop();
-                saveJpeg("\\backdrop.jpg", (Bitmap)e.Result, 80);
+                saveJpeg("backdrop.jpg", (Bitmap)e.Result, 80);
 
                 BackdropUrl = null;
                 FlashAnimation();
@@ -422,9 +422,9 @@ namespace Musicart
 
             // Substring(1) drops the separator left after removing selectedPath, so path must be
             // longer than selectedPath; nested folders read as "Artist - Album".
-            displaylabel = lesencePath.Substring(1).Replace("\\"," - ");
+            displaylabel = lesencePath.Substring(1).Replace(System.IO.Path.DirectorySeparatorChar.ToString()," - ");
 
-            lesencePath = lesencePath.Replace("\\", " ").Replace("-", " ");
+            lesencePath = lesencePath.Replace(System.IO.Path.DirectorySeparatorChar, ' ').Replace("-", " ").Trim();
 
             while (lesencePath.Contains("  ")) lesencePath = lesencePath.Replace("  ", " ");
 
@@ -732,7 +732,7 @@ namespace Musicart
             DeleteFolder();
 
             //save new cropped image
-            saveJpeg("\\folder.jpg", cBitmap, 80);
+            saveJpeg("folder.jpg", cBitmap, 80);
 
             //loose cBitmap
             cBitmap.Dispose();
@@ -743,10 +743,10 @@ namespace Musicart
             Image originalBitmap = Image.FromFile(getBackdropPath());
             
             // Keeps the source pixel format and resolution so DrawImage copies at 1:1 and does not
-            // rescale by DPI.
+            // rescale by DPI; a JPEG without a density reads as 0 under Mono and keeps the default.
             Bitmap cBitmap = new Bitmap(crop.Width, crop.Height, originalBitmap.PixelFormat);
             
-            cBitmap.SetResolution(originalBitmap.HorizontalResolution, originalBitmap.VerticalResolution);
+            if (originalBitmap.HorizontalResolution > 0) cBitmap.SetResolution(originalBitmap.HorizontalResolution, originalBitmap.VerticalResolution);
             Graphics gObj = Graphics.FromImage(cBitmap);
             MessageBox.Show(originalBitmap.Width.ToString() + " - " + originalBitmap.Height.ToString());
             gObj.DrawImage(originalBitmap,0,0,crop,GraphicsUnit.Pixel);            
@@ -756,7 +756,7 @@ namespace Musicart
             DeleteBackdrop();
 
             //save new cropped image
-            saveJpeg("\\backdrop.jpg", cBitmap, 80);
+            saveJpeg("backdrop.jpg", cBitmap, 80);
 
             //loose cBitmap
             cBitmap.Dispose();            
@@ -792,25 +792,25 @@ namespace Musicart
         {
             // png is checked before jpg, so when both exist the png is the one shown, cropped and
             // deleted.
-            if (System.IO.File.Exists(Path + "\\folder.png"))
+            if (System.IO.File.Exists(System.IO.Path.Combine(Path, "folder.png")))
             {
-                return Path + "\\folder.png";
+                return System.IO.Path.Combine(Path, "folder.png");
             }
-            else if (System.IO.File.Exists(Path + "\\folder.jpg"))
+            else if (System.IO.File.Exists(System.IO.Path.Combine(Path, "folder.jpg")))
             {
-                return Path + "\\folder.jpg";
+                return System.IO.Path.Combine(Path, "folder.jpg");
             }
             return "";
         }
         private string getBackdropPath()
         {
-            if (System.IO.File.Exists(Path + "\\backdrop.png"))
+            if (System.IO.File.Exists(System.IO.Path.Combine(Path, "backdrop.png")))
             {
-                return Path + "\\backdrop.png";
+                return System.IO.Path.Combine(Path, "backdrop.png");
             }
-            else if (System.IO.File.Exists(Path + "\\backdrop.jpg"))
+            else if (System.IO.File.Exists(System.IO.Path.Combine(Path, "backdrop.jpg")))
             {
-                return Path + "\\backdrop.jpg";
+                return System.IO.Path.Combine(Path, "backdrop.jpg");
             }
             return "";
         }
@@ -830,8 +830,8 @@ namespace Musicart
             System.Drawing.Imaging.EncoderParameters encoderParams = new System.Drawing.Imaging.EncoderParameters(1);
             encoderParams.Param[0] = qualityParam;
 
-            // path is a file name with a leading backslash, joined directly onto the item folder.
-            img.Save(Path + path, jpegCodec, encoderParams);
+            // path is a file name, joined onto the item folder.
+            img.Save(System.IO.Path.Combine(Path, path), jpegCodec, encoderParams);
         }
 
         private System.Drawing.Imaging.ImageCodecInfo getEncoderInfo(string mimeType)
