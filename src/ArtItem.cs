@@ -281,12 +281,17 @@ namespace Musicart
                 
                 // Runs on a worker thread; a failed request or undecodable image surfaces as
                 // e.Error in the completed handler rather than being thrown here.
-                System.IO.Stream st = wc.OpenRead(FolderUrl);
-                Bitmap bmp = new Bitmap(st);
-                st.Flush();
-                st.Close();
+                using (System.IO.Stream st = wc.OpenRead(FolderUrl))
+                using (Bitmap streamed = new Bitmap(st))
+                {
+                    // GDI+ reads a bitmap's stream for as long as the bitmap lives, so a copy is
+                    // handed on to be saved after the stream closes.
+                    Bitmap bmp = new Bitmap(streamed);
+                    st.Flush();
+                    st.Close();
 
-                e.Result = bmp;
+                    e.Result = bmp;
+                }
             }
         }
         void folderDownloader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -303,6 +308,7 @@ namespace Musicart
                 // folder.jpg, since getFolderPath prefers png.
                 DeleteFolder();
                 saveJpeg("folder.jpg", (Bitmap)e.Result, 80);
+                ((Bitmap)e.Result).Dispose();
 
                 // Clearing the URL goes through the setter, which refreshes the indicators and,
                 // being null, starts no new download.
@@ -316,11 +322,14 @@ namespace Musicart
             using (WebClient wc = new WebClient())
             {
                 wc.Proxy = null;
-                System.IO.Stream st = wc.OpenRead(BackdropUrl);
-                Bitmap bmp = new Bitmap(st);
-                st.Flush();
-                st.Close();
-                e.Result = bmp;
+                using (System.IO.Stream st = wc.OpenRead(BackdropUrl))
+                using (Bitmap streamed = new Bitmap(st))
+                {
+                    Bitmap bmp = new Bitmap(streamed);
+                    st.Flush();
+                    st.Close();
+                    e.Result = bmp;
+                }
             }
         }
         void backdropDownloader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -333,6 +342,7 @@ namespace Musicart
             {
                 DeleteBackdrop();
                 saveJpeg("backdrop.jpg", (Bitmap)e.Result, 80);
+                ((Bitmap)e.Result).Dispose();
 
                 BackdropUrl = null;
                 FlashAnimation();
@@ -385,15 +395,17 @@ namespace Musicart
 
             //border
             eGraphics.DrawRoundRectangle(pen, 0, 0, this.Width-1, this.Height-1, 4);
+            pen.Dispose(); bgGradient.Dispose();
 
             //
             // print label.. if it is wider than the control then shrink label and add "..."
             //
             string searchableText = displaylabel;
             bool ellipsis = false;
+            Font labelFont = new Font("Tahoma", 10);
             // Drops one character at a time until the text fits; the font size is fixed at 10, so
             // the width test matches what is drawn below.
-            while (e.Graphics.MeasureString(searchableText, new Font("Tahoma", 10)).Width > this.Width)
+            while (e.Graphics.MeasureString(searchableText, labelFont).Width > this.Width)
             {
                 ellipsis = true;
                 searchableText = searchableText.Substring(0, (searchableText.Length-1));
@@ -405,7 +417,8 @@ namespace Musicart
                 searchableText=searchableText.Substring(0,searchableText.Length-3);
                 searchableText=searchableText.Insert(searchableText.Length,"...");
             }
-            e.Graphics.DrawString(searchableText, new Font("Tahoma", 10), Brushes.Black, new PointF(5f, 10f));
+            e.Graphics.DrawString(searchableText, labelFont, Brushes.Black, new PointF(5f, 10f));
+            labelFont.Dispose();
         }
         #endregion
         private void ProcessPath(string path, string selectedPath)
@@ -429,7 +442,7 @@ namespace Musicart
             while (lesencePath.Contains("  ")) lesencePath = lesencePath.Replace("  ", " ");
 
             SearchTerm = lesencePath;
-            lesencePath = lesencePath.Replace(" ", "+");
+            lesencePath = Uri.EscapeDataString(lesencePath).Replace("%20", "+");
 
             URI = new Uri(_URL.Replace("__SEARCHTERM__", lesencePath));
         }

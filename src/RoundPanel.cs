@@ -61,6 +61,7 @@ namespace Musicart
             // Clipping the control to the rounded path makes clicks and child drawing outside the
             // corners fall through to the parent.
             Region rgn = new Region(path);
+            path.Dispose();
             this.Region = rgn;
 
             //draw backgroudn shaddow
@@ -68,9 +69,10 @@ namespace Musicart
 
             //draw round border
             eGraphics.DrawRoundRectangle(pen, 0, 0, this.Width-1, this.Height-1, 8);
+            pen.Dispose(); shadingBrush.Dispose();
 
             //draw label
-            e.Graphics.DrawString(this.Text, new Font("Tahoma", 10), Brushes.Black, new PointF(7f, this.Height - 22));
+            using (Font font = new Font("Tahoma", 10)) e.Graphics.DrawString(this.Text, font, Brushes.Black, new PointF(7f, this.Height - 22));
 
             // base.OnPaint may reset the Region, so it is set again afterwards.
             base.OnPaint(e);
