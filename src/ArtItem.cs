@@ -400,24 +400,24 @@ namespace Musicart
             //
             // print label.. if it is wider than the control then shrink label and add "..."
             //
-            string searchableText = displaylabel;
+            string labelText = displaylabel;
             bool ellipsis = false;
             Font labelFont = new Font("Tahoma", 10);
             // Drops one character at a time until the text fits; the font size is fixed at 10, so
             // the width test matches what is drawn below.
-            while (e.Graphics.MeasureString(searchableText, labelFont).Width > this.Width)
+            while (e.Graphics.MeasureString(labelText, labelFont).Width > this.Width)
             {
                 ellipsis = true;
-                searchableText = searchableText.Substring(0, (searchableText.Length-1));
+                labelText = labelText.Substring(0, (labelText.Length-1));
             }
             if(ellipsis)
             {
                 // Three more characters are removed to make room for the "..." so the result stays
                 // about the same width; this assumes at least three characters remain.
-                searchableText=searchableText.Substring(0,searchableText.Length-3);
-                searchableText=searchableText.Insert(searchableText.Length,"...");
+                labelText=labelText.Substring(0,labelText.Length-3);
+                labelText=labelText.Insert(labelText.Length,"...");
             }
-            e.Graphics.DrawString(searchableText, labelFont, Brushes.Black, new PointF(5f, 10f));
+            e.Graphics.DrawString(labelText, labelFont, Brushes.Black, new PointF(5f, 10f));
             labelFont.Dispose();
         }
         #endregion
@@ -430,21 +430,21 @@ namespace Musicart
 
             Path = path;
 
-            string lesencePath = path.Replace(selectedPath, "");
-            lesencePath = r.Replace(lesencePath, " ");
+            string relativePath = path.Replace(selectedPath, "");
+            relativePath = r.Replace(relativePath, " ");
 
             // Substring(1) drops the separator left after removing selectedPath, so path must be
             // longer than selectedPath; nested folders read as "Artist - Album".
-            displaylabel = lesencePath.Substring(1).Replace(System.IO.Path.DirectorySeparatorChar.ToString()," - ");
+            displaylabel = relativePath.Substring(1).Replace(System.IO.Path.DirectorySeparatorChar.ToString()," - ");
 
-            lesencePath = lesencePath.Replace(System.IO.Path.DirectorySeparatorChar, ' ').Replace("-", " ").Trim();
+            relativePath = relativePath.Replace(System.IO.Path.DirectorySeparatorChar, ' ').Replace("-", " ").Trim();
 
-            while (lesencePath.Contains("  ")) lesencePath = lesencePath.Replace("  ", " ");
+            while (relativePath.Contains("  ")) relativePath = relativePath.Replace("  ", " ");
 
-            SearchTerm = lesencePath;
-            lesencePath = Uri.EscapeDataString(lesencePath).Replace("%20", "+");
+            SearchTerm = relativePath;
+            relativePath = Uri.EscapeDataString(relativePath).Replace("%20", "+");
 
-            URI = new Uri(_URL.Replace("__SEARCHTERM__", lesencePath));
+            URI = new Uri(_URL.Replace("__SEARCHTERM__", relativePath));
         }
         public void FilterItem(List<ArtItemFilter> filters)
         {
