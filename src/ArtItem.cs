@@ -620,7 +620,7 @@ namespace Musicart
                 // Disposed straight after reading the size so the file is not held open for a
                 // later delete or overwrite.
                 Bitmap bm = (Bitmap)Image.FromFile(getFolderPath());
-                float ratio = (float)((float)bm.Width / (float)bm.Height);
+                float ratio = (float)bm.Width / bm.Height;
                 bm.Dispose();
 
                 // Folder art counts as square within 15%, e.g. 500x400 gives 1.25 and is offered
@@ -635,7 +635,7 @@ namespace Musicart
             if (getBackdropPath() != "")
             {
                 Bitmap bm = (Bitmap)Image.FromFile(getBackdropPath());
-                float ratio = (float)((float)bm.Width / (float)bm.Height);
+                float ratio = (float)bm.Width / bm.Height;
                 bm.Dispose();
 
                 // Backdrops need at least a 1.6 width-to-height ratio, e.g. 1920x1080 gives 1.78
@@ -656,7 +656,7 @@ namespace Musicart
             if (wide)
             {
                 //crop out from side to side
-                float ratio = (float)((float)bm.Width / (float)bm.Height);
+                float ratio = (float)bm.Width / bm.Height;
                 float newHeight = bm.Height;
 
                 // Height shrinks in 15 pixel steps until width/height reaches 1.6, e.g. 1024x768
@@ -664,7 +664,7 @@ namespace Musicart
                 while (ratio < 1.6f)
                 {
                     newHeight -= 15;
-                    ratio = (float)((float)bm.Width / newHeight);
+                    ratio = bm.Width / newHeight;
                 }
 
                 //add left
@@ -677,7 +677,7 @@ namespace Musicart
                 if (bm.Width > bm.Height)
                 {
                     //dealing with landscape, move up and down on side			
-                    newRatio = (float)((float)bm.Width / (float)bm.Height);
+                    newRatio = (float)bm.Width / bm.Height;
                     float newWidth = bm.Width;
 
                     // Landscape folder art is narrowed in 15 pixel steps to a ratio of at most
@@ -685,7 +685,7 @@ namespace Musicart
                     while (newRatio > 1.1f)
                     {
                         newWidth -= 15;
-                        newRatio = (float)((float)newWidth / bm.Height);
+                        newRatio = newWidth / bm.Height;
                     }
 
                     options.Add(new Rectangle(0, 0, (int)newWidth, bm.Height));
@@ -695,7 +695,7 @@ namespace Musicart
                 else
                 {
                     //dealing with Portrait, move up and down
-                    newRatio = (float)((float)bm.Width / (float)bm.Height);
+                    newRatio = (float)bm.Width / bm.Height;
                     float newHeight = bm.Height;
 
                     // Portrait folder art is shortened in 15 pixel steps until the ratio reaches
@@ -703,7 +703,7 @@ namespace Musicart
                     while (newRatio < 0.9f)
                     {
                         newHeight -= 15;
-                        newRatio = (float)((float)bm.Width / (float)newHeight);
+                        newRatio = bm.Width / newHeight;
                     }
 
                     options.Add(new Rectangle(0, 0, bm.Width, (int)newHeight));
